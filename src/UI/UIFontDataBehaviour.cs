@@ -1,0 +1,12 @@
+/*
+ * Unity component that exposes one serialized font data record.
+ */
+using UnityEngine;
+
+namespace UI
+{
+	public class UIFontDataBehaviour : MonoBehaviour
+	{
+		public UIFontData data;
+	}
+}
