@@ -8,7 +8,6 @@
  */
 using UnityEngine;
 using System;
-using TinyGraph;
 using UnityTimer;
 
 namespace UI

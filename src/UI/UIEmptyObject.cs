@@ -5,7 +5,6 @@
  */
 using UnityEngine;
 using UnityTimer;
-using TinyGraph;
 
 namespace UI
 {

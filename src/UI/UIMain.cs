@@ -531,6 +531,7 @@ namespace UI
             // Events run only after all input is gathered, in queue order: buttons, out, over,
             // move, scroll, then key up and key down.
             ExecuteFrameEvents();
+            UnityTimer.Timer.Update();
             uiMainTime = Time.realtimeSinceStartup - _t;
         }
 

@@ -4,7 +4,6 @@
  * to the stage itself.
  */
 using UnityEngine;
-using TinyGraph;
 
 namespace UI
 {

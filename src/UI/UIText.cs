@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityTimer;
-using TinyGraph;
 
 namespace UI
 {
