@@ -14,7 +14,7 @@ namespace Tests
     {
         private readonly Host host = new Host();
 
-        internal static void Record(UIObject obj, List<string> log, int eventID, string label)
+        private static void Record(UIObject obj, List<string> log, int eventID, string label)
         {
             obj.AddEventListener(eventID, e => log.Add(label + ":" + e.target.name));
         }

@@ -25,14 +25,12 @@ namespace UnityEngine
     public class Material : Object
     {
         internal static Material _passMaterial;
-        private readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
 
-        public Material(Shader shader) { this.shader = shader; name = shader.name; }
+        public Material(Shader shader) { name = shader.name; }
 
-        public Shader shader { get; private set; }
         public Texture mainTexture { get; set; }
 
-        public void SetColor(string propertyName, Color color) { _colors[propertyName] = color; }
+        public void SetColor(string propertyName, Color color) { }
 
         /// <summary>
         /// Makes this the material of what is drawn next.
@@ -72,7 +70,6 @@ namespace UnityEngine
         public class DrawCall
         {
             public Material material;
-            public Matrix4x4 matrix;
             public Vector3[] vertices;
             public int[] triangles;
             public Color[] colors;
@@ -101,7 +98,6 @@ namespace UnityEngine
             drawn.Add(new DrawCall
             {
                 material = Material._passMaterial,
-                matrix = matrix,
                 vertices = (Vector3[])mesh.vertices.Clone(),
                 triangles = (int[])mesh.triangles.Clone(),
                 colors = (Color[])mesh.colors.Clone()
