@@ -275,6 +275,19 @@ namespace Tests
             text.SetFont("Big", 32);
             Assert.Same(big, text.font);
             Assert.Equal(64, text.textHeight);
+
+            // Kerning next to the spaces, as drawn: 8 - 1 + 4 - 3 + 8.
+            text.font = new UIFontData { name = "Spaced", size = 16, chars = small.chars, kernings = new[]
+            {
+                new UIKerningPair { firstID = ' ', secondID = 'V', amount = -3 },
+                new UIKerningPair { firstID = 'A', secondID = ' ', amount = -1 },
+                new UIKerningPair { firstID = 'A', secondID = 'V', amount = -2 }
+            } };
+            text.SetWidth(100);
+            text.text = "A V";
+            Assert.Equal(16, text.textWidth);
+            text.multiLine = false;
+            Assert.Equal(16, text.textWidth);
         }
 
         [Fact]

@@ -82,6 +82,10 @@ namespace Tests
             UIText spaces = Text("aaaaa    b", 44);
             Assert.Equal(2, spaces.linesCount);
             Assert.Equal(40, spaces.textWidth);
+            UIText indented = Text("  aaaaa", 44);
+            Assert.Equal(1, indented.linesCount);
+            Assert.Equal(40, indented.textWidth);
+            Assert.Equal(1, Text("          a", 40).linesCount);
             UIText hyphen = Text("re-do", 30);
             Assert.Equal(2, hyphen.linesCount);
             Assert.Equal(24, hyphen.textWidth);

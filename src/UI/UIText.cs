@@ -85,6 +85,7 @@ namespace UI
 						if(spacesCount > 0)
 						{
 							width += space.advance*spacesCount+(spacesCount-1)*spaceKerning;
+							if(line.images.Count > 0) width += _fontData.GetKerningPair(line.images[line.images.Count-1].id, space.id);
 							while(spacesCount>0)
 							{
 								line.images.Add(space);
@@ -107,11 +108,12 @@ namespace UI
 					{
 						// Spaces that alone would reach _width end the current row and are
 						// dropped, and with word wrap the word starts the next row; at width 95,
-						// two 5-pixel spaces in a 100 box give 105, so the row closes at 95.
+						// two 5-pixel spaces in a 100 box give 105, so the row closes at 95. Leading
+						// spaces of a source line have no row to end, so none is added.
 						if(width+space.advance*spacesCount+(spacesCount-1)*spaceKerning >= _width)
 						{
 							line.lineWidth = width;
-							_lines.Add (line);
+							if(line.images.Count > 0) _lines.Add (line);
 							line = new LineInfo ();
 							width = 0;
 							spacesCount = 0;
@@ -157,12 +159,17 @@ namespace UI
 						// The width before this word is saved as the row width, so a row that
 						// wraps here does not count the spaces or the word that move on.
 						line.lineWidth = width;
+						// Pending spaces are kerned against the glyph before them and the word
+						// against the last space, as the row is drawn.
 						if( spacesCount > 0 )
 						{
 							width += spacesCount*space.advance+(spacesCount-1)*spaceKerning;
+							if(line.images.Count > 0) width += _fontData.GetKerningPair(line.images[line.images.Count-1].id, space.id);
 						}
 						UIFontChar last;
-						if(line.images.Count == 0)
+						if(spacesCount > 0)
+							last = space;
+						else if(line.images.Count == 0)
 							last = null;
 						else
 							last = line.images[line.images.Count - 1];
@@ -181,9 +188,11 @@ namespace UI
 						// spaces, 30-pixel words and no kerning, "aaa aaa aaa" reaches 30, then
 						// 65, then 100, so the third word starts a new row and the first row keeps
 						// width 65.
+						// Leading spaces that do not fit with the word are dropped, and no empty row
+						// is left before it.
 						if(width >= _width)
 						{
-							_lines.Add (line);
+							if(line.images.Count > 0) _lines.Add (line);
 							line = new LineInfo ();
 							width = 0;
 							spacesCount = 0;
