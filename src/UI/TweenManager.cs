@@ -38,12 +38,12 @@ namespace UI
             {
                 // Grows by ten slots at a time, e.g. from 10 to 20 when the eleventh tween
                 // registers.
-                var al = new WeakReference[_activeTweensCount + TWEENS_COUNT_STEP];
+                var newTweens = new WeakReference[_activeTweensCount + TWEENS_COUNT_STEP];
                 for (var i = 0; i < _activeTweensCount; i++)
                 {
-                    al[i] = _activeTweens[i];
+                    newTweens[i] = _activeTweens[i];
                 }
-                _activeTweens = al;
+                _activeTweens = newTweens;
             }
             // Reuses a WeakReference left past the end by RemoveAt instead of allocating a new
             // one.

@@ -15,11 +15,11 @@ namespace UI
         {
             UIAtlasManager.atlases = atlases;
             int numAtlases = atlases.Length;
-            UIAtlas altas;
+            UIAtlas atlas;
             for (int i = 0; i < numAtlases; i++)
             {
-                altas = atlases[i];
-                altas.Init();
+                atlas = atlases[i];
+                atlas.Init();
             }
         }
 

@@ -358,7 +358,7 @@ namespace UI
 
         protected void Update()
         {
-            float _t = Time.realtimeSinceStartup;
+            float startTime = Time.realtimeSinceStartup;
             if (_checkMouseEvents)
             {
                 // Screen pixels from the bottom-left become stage units from the top-left: at
@@ -532,7 +532,7 @@ namespace UI
             // move, scroll, then key up and key down.
             ExecuteFrameEvents();
             UnityTimer.Timer.Update();
-            uiMainTime = Time.realtimeSinceStartup - _t;
+            uiMainTime = Time.realtimeSinceStartup - startTime;
         }
 
         /// <summary>

@@ -56,13 +56,13 @@ namespace UI
 
 		public override UIObject HitTestPoint (Vector2 point)
 		{
-			UIObject evt = base.HitTestPoint (point);
+			UIObject obj = base.HitTestPoint (point);
 			// Points that hit nothing land on the stage, so every point has a target.
-			if (evt == null)
+			if (obj == null)
 			{
-				evt=this;
+				obj=this;
 			}
-			return evt;
+			return obj;
 		}
 		//--properties-------------
 		public int stageWidth

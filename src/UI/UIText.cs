@@ -65,15 +65,15 @@ namespace UI
 			List<List<List<UIFontChar>>> chars = ReadText ();
 			for(int i = 0; i < chars.Count; i++)
 			{
-				List<List<UIFontChar>> list1 = chars[i];
+				List<List<UIFontChar>> words = chars[i];
 				LineInfo line = new LineInfo ();
 				int spacesCount = 0;
 				int width = 0;
 				
-				for(int j = 0; j < list1.Count; j++)
+				for(int j = 0; j < words.Count; j++)
 				{
-					List<UIFontChar> list2 = list1[j];
-					if(list2 == null)
+					List<UIFontChar> word = words[j];
+					if(word == null)
 					{
 						spacesCount++;
 						continue;
@@ -92,9 +92,9 @@ namespace UI
 								spacesCount--;
 							}
 						}
-						for (int o = 0; o < list2.Count; o++)
+						for (int o = 0; o < word.Count; o++)
 						{
-							UIFontChar fcImg = list2[o];
+							UIFontChar fcImg = word[o];
 							line.images.Add(fcImg);
 							width += fcImg.advance;
 							if(line.images.Count > 1)
@@ -119,9 +119,9 @@ namespace UI
 							spacesCount = 0;
 							if(_wordWrap)
 							{
-								for (int o = 0; o < list2.Count; o++)
+								for (int o = 0; o < word.Count; o++)
 								{
-									UIFontChar fcImg = list2[o];
+									UIFontChar fcImg = word[o];
 									line.images.Add(fcImg);
 									width += fcImg.advance;
 									if(line.images.Count > 1)
@@ -141,9 +141,9 @@ namespace UI
 						// between, skips this and goes through the wrap test below.
 						if(_wordWrap && line.images.Count == 0)
 						{
-							for (int o = 0; o < list2.Count; o++)
+							for (int o = 0; o < word.Count; o++)
 							{
-								UIFontChar fcImg = list2[o];
+								UIFontChar fcImg = word[o];
 								line.images.Add(fcImg);
 								width += fcImg.advance;
 								if(line.images.Count > 1)
@@ -173,10 +173,10 @@ namespace UI
 							last = null;
 						else
 							last = line.images[line.images.Count - 1];
-						int t = list2.Count;
+						int t = word.Count;
 						for (int o = 0; o < t; o++)
 						{
-							UIFontChar fcImg = list2[o];
+							UIFontChar fcImg = word[o];
 							width += fcImg.advance;
 							if(last != null)
 							{
@@ -198,7 +198,7 @@ namespace UI
 							spacesCount = 0;
 							for (int o = 0; o < t; o++)
 							{
-								UIFontChar fcImg = list2[o];
+								UIFontChar fcImg = word[o];
 								line.images.Add(fcImg);
 								width += fcImg.advance;
 								if(line.images.Count > 1)
@@ -216,9 +216,9 @@ namespace UI
 								line.images.Add(space);
 							}
 							spacesCount = 0;
-							for (int o = 0; o < list2.Count; o++)
+							for (int o = 0; o < word.Count; o++)
 							{
-								line.images.Add(list2[o]);
+								line.images.Add(word[o]);
 							}
 						}
 					}
@@ -502,9 +502,9 @@ namespace UI
 				}
 				for (int j = 0; j < _lines[i].images.Count; j++)
 				{
-					UIFontChar t1 = _lines[i].images[j];
-					UIFrame t2 = t1.frame;
-					Vector2[] tempUV = t2.UV;
+					UIFontChar glyph = _lines[i].images[j];
+					UIFrame frame = glyph.frame;
+					Vector2[] tempUV = frame.UV;
 					// Copies the glyph frame's UVs into this glyph's slot; index moves on by four
 					// per glyph.
 					for (int k = 0, l = tempUV.Length; k < l; k++)
@@ -513,26 +513,26 @@ namespace UI
 					}
 					// Corners are inset by the frame's offsets, as in UISheetAnimation, and y is
 					// negated for the vertex array.
-					Vector3 v = globalMatrix.MultiplyPoint3x4(new Vector3(lineX+t2.lOffset, lineY+t2.uOffset, 0));
+					Vector3 v = globalMatrix.MultiplyPoint3x4(new Vector3(lineX+frame.lOffset, lineY+frame.uOffset, 0));
 					v.y = -v.y;
 					vertices[index] = v;
-					v = globalMatrix.MultiplyPoint3x4(new Vector3(lineX+t2.w-t2.rOffset, lineY+t2.uOffset, 0));
+					v = globalMatrix.MultiplyPoint3x4(new Vector3(lineX+frame.w-frame.rOffset, lineY+frame.uOffset, 0));
 					v.y = -v.y;
 					vertices[index+1] = v;
-					v = globalMatrix.MultiplyPoint3x4(new Vector3(lineX+t2.w-t2.rOffset, lineY+t2.h-t2.dOffset, 0));
+					v = globalMatrix.MultiplyPoint3x4(new Vector3(lineX+frame.w-frame.rOffset, lineY+frame.h-frame.dOffset, 0));
 					v.y = -v.y;
 					vertices[index+2] = v;
-					v = globalMatrix.MultiplyPoint3x4(new Vector3(lineX+t2.lOffset, lineY+t2.h-t2.dOffset, 0));
+					v = globalMatrix.MultiplyPoint3x4(new Vector3(lineX+frame.lOffset, lineY+frame.h-frame.dOffset, 0));
 					v.y = -v.y;
 					vertices[index+3] = v;
 					
 					index += 4;
 					// The pen moves by the glyph's advance plus the kerning between it and the
 					// next glyph in the row; the row's last glyph adds no kerning.
-					lineX += t1.advance;
+					lineX += glyph.advance;
 					if(j+1 < _lines[i].images.Count)
 					{
-						lineX += _fontData.GetKerningPair(t1.id, _lines[i].images[j+1].id);
+						lineX += _fontData.GetKerningPair(glyph.id, _lines[i].images[j+1].id);
 					}
 				}
 				// Rows are one font size apart.
