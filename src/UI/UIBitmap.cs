@@ -74,10 +74,10 @@ namespace UI
 		{
 			if (_transformChanged) { UpdateTransform(); }
 			
-			_p1 = (Vector2)globalMatrix.MultiplyPoint3x4(new Vector3(0, 0, 0));
-			_p2 = (Vector2)globalMatrix.MultiplyPoint3x4(new Vector3(image.w, 0, 0));
-			_p3 = (Vector2)globalMatrix.MultiplyPoint3x4(new Vector3(image.w, image.h, 0));
-			_p4 = (Vector2)globalMatrix.MultiplyPoint3x4(new Vector3(0, image.h, 0));
+			_p1 = globalMatrix.MultiplyPoint3x4(new Vector3(0, 0, 0));
+			_p2 = globalMatrix.MultiplyPoint3x4(new Vector3(image.w, 0, 0));
+			_p3 = globalMatrix.MultiplyPoint3x4(new Vector3(image.w, image.h, 0));
+			_p4 = globalMatrix.MultiplyPoint3x4(new Vector3(0, image.h, 0));
 			
 			// The vertices span only the trimmed area: e.g. w 64 with lOffset 4 and rOffset 6
 			// covers local x from 4 to 58. The order is (l,u), (w-r,u), (w-r,h-d), (l,h-d),

@@ -324,7 +324,7 @@ namespace UI
                 while (obj != null)
                 {
                     er.objects.Add(obj);
-                    obj = (UIObject) obj._parent;
+                    obj = obj._parent;
                 }
             }
             else
@@ -456,7 +456,7 @@ namespace UI
                 while (temp != null)
                 {
                     _tempObjList.Add(temp);
-                    temp = (UIObject) temp._parent;
+                    temp = temp._parent;
                 }
 
 
@@ -580,9 +580,9 @@ namespace UI
                 while(temp != null)
                 {
                     if (temp == obj1) { return temp; }
-                    temp = (UIObject) temp._parent;
+                    temp = temp._parent;
                 }
-                obj1 = (UIObject) obj1._parent;
+                obj1 = obj1._parent;
             }
 
             return null;
@@ -684,7 +684,7 @@ namespace UI
                     _cacheImageCount += dObj._imageCount;
                 }
 
-                if (dObj.borders) DrawBorders(((UIDrawAbleObject)obj));
+                if (dObj.borders) DrawBorders(dObj);
             }
         }
 
@@ -704,29 +704,29 @@ namespace UI
             _lineMaterial.SetColor("_Color", dObj.borderColor);
             _lineMaterial.SetPass(0);
             GL.Begin(GL.LINES);
-            Vector3 p = (Vector3)dObj._p1;
+            Vector3 p = dObj._p1;
             // Y is negated because stage y grows downward while world y runs negative below the
             // camera's top edge.
             p.y = -p.y;
             GL.Vertex(p);
-            p = (Vector3)dObj._p2;
+            p = dObj._p2;
             p.y = -p.y;
             GL.Vertex(p);
 
             // GL.LINES takes vertex pairs, so each corner is sent twice to chain p1-p2, p2-p3,
             // p3-p4, p4-p1.
             GL.Vertex(p);
-            p = (Vector3)dObj._p3;
+            p = dObj._p3;
             p.y = -p.y;
             GL.Vertex(p);
 
             GL.Vertex(p);
-            p = (Vector3)dObj._p4;
+            p = dObj._p4;
             p.y = -p.y;
             GL.Vertex(p);
 
             GL.Vertex(p);
-            p = (Vector3)dObj._p1;
+            p = dObj._p1;
             p.y = -p.y;
             GL.Vertex(p);
             GL.End();

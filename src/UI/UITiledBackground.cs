@@ -94,10 +94,10 @@ namespace UI
                 UpdateTransform();
 
             // Outer corners of the whole panel in transformed space.
-            _p1 = (Vector2)globalMatrix.MultiplyPoint3x4(new Vector3(0f, 0f, 0f));
-            _p2 = (Vector2)globalMatrix.MultiplyPoint3x4(new Vector3(_width, 0f, 0f));
-            _p3 = (Vector2)globalMatrix.MultiplyPoint3x4(new Vector3(_width, _height, 0f));
-            _p4 = (Vector2)globalMatrix.MultiplyPoint3x4(new Vector3(0f, _height, 0f));
+            _p1 = globalMatrix.MultiplyPoint3x4(new Vector3(0f, 0f, 0f));
+            _p2 = globalMatrix.MultiplyPoint3x4(new Vector3(_width, 0f, 0f));
+            _p3 = globalMatrix.MultiplyPoint3x4(new Vector3(_width, _height, 0f));
+            _p4 = globalMatrix.MultiplyPoint3x4(new Vector3(0f, _height, 0f));
 
             // Upper-left corner quad sized by its frame; with a 200x100 panel and a 10x10 frame it
             // spans local (0,0) to (10,10).
