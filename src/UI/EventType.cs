@@ -1,7 +1,7 @@
 /*
- * Ids of the events UIMain and the display objects send. KeyDown and KeyUp are the numbers the
- * edit box listens on; 125 (tween finished), 145 and 146 (focus in and out) are used as literals
- * and stay free. The lower-case names are the ids the buttons listen on, the same ones UIMain sends.
+ * Ids of the events UIMain and the display objects send. 125 (tween finished), 145 and 146
+ * (focus in and out) are used as literals and stay free. The lower-case names are the ids the
+ * buttons listen on, the same ones UIMain sends.
  */
 namespace UI
 {

@@ -71,8 +71,8 @@ namespace UI
 
 			// 145 and 146 are the ids of the focus-in and focus-out events that UIStage sends, so
 			// the blink timer follows stage focus.
-			AddEventListener(120, OnKeyDown);
-			AddEventListener(121, OnKeyUp);
+			AddEventListener(EventType.KeyDown, OnKeyDown);
+			AddEventListener(EventType.KeyUp, OnKeyUp);
 			AddEventListener(145, OnFocusIn);
 			AddEventListener(146, OnFocusOut);
 		}
