@@ -10,7 +10,7 @@ using EventType = UI.EventType;
 
 namespace Tests
 {
-    public class JobTests
+    public class FeatureTests
     {
         private readonly Host host = new Host();
 

@@ -9,7 +9,7 @@ using EventType = UI.EventType;
 
 namespace Tests
 {
-    public class RuleTests
+    public class EdgeCaseTests
     {
         private readonly Host host = new Host();
 
@@ -148,7 +148,7 @@ namespace Tests
         [Fact]
         public void EditBoxLimitsIgnoresModifiedKeysAndStopsRepeating()
         {
-            UIEditBox edit = JobTests.EditBox(host);
+            UIEditBox edit = FeatureTests.EditBox(host);
             edit.maxChars = 2;
             host.Click(50, 15);
             host.Key(KeyCode.Backspace);
